@@ -1,0 +1,8 @@
+namespace EZRadiusCentral.Shared.Models;
+
+public enum AttributeDataType
+{
+    Text,
+    IpAddress,
+    Enum
+}

@@ -1,0 +1,7 @@
+namespace EZRadiusCentral.Shared.Models;
+
+public enum AttributeQuantity
+{
+    ZeroOrOne,
+    ZeroOrMore
+}
