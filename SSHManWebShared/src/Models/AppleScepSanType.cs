@@ -1,0 +1,10 @@
+namespace SSHManWeb.Shared.Models
+{
+    public enum AppleScepSanType
+    {
+        Dns,
+        Email,
+        Uri,
+        UserPrincipalName
+    }
+}
