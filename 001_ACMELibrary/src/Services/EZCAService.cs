@@ -191,7 +191,7 @@ namespace ACMELibrary.Services
             {
                 result.Message = JsonSerializer.Serialize(new ACMEErrorModel
                 {
-                    Detail = "Error revoking certificate, please try again",
+                    Detail = "Error changing account key, please try again",
                     Type = ErrorType.ServerInternal
                 });
                 return result;
