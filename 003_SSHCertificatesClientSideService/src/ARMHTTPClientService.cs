@@ -485,14 +485,14 @@ namespace SSHCertificatesClientSide.Services
             // including error bodies.
             APIResultModel apiResult = new APIResultModel();
 
-            HttpRequestMessage requestMessage = new HttpRequestMessage(HttpMethod.Get, url);
-          
                 HttpResponseMessage responseMessage;
                 try
                 {
+                    // A new request message is built on each attempt, because an HttpRequestMessage
+                    // cannot be sent twice.
                     responseMessage = await _retryPolicy.ExecuteAsync(async () =>
                     {
-                        return await SendMessageAsync(requestMessage);
+                        return await SendMessageAsync(new HttpRequestMessage(HttpMethod.Get, url));
                     });
 
                     
@@ -558,16 +558,15 @@ namespace SSHCertificatesClientSide.Services
         {
             APIResultModel apiResult = new APIResultModel();
 
-            HttpRequestMessage requestMessage = new HttpRequestMessage(HttpMethod.Post, url);
-            
                 HttpResponseMessage responseMessage;
                 try
                 {
-                    // The body is set once before the retry loop, and every attempt sends this
-                    // same request message.
-                    requestMessage.Content = new StringContent(jsonPayload, Encoding.UTF8, "application/json");
+                    // A new request message and body are built on each attempt, because an
+                    // HttpRequestMessage cannot be sent twice.
                     responseMessage = await _retryPolicy.ExecuteAsync(async () =>
                     {
+                        HttpRequestMessage requestMessage = new HttpRequestMessage(HttpMethod.Post, url);
+                        requestMessage.Content = new StringContent(jsonPayload, Encoding.UTF8, "application/json");
                         return await SendMessageAsync(requestMessage);
                     });
                     
