@@ -8,8 +8,6 @@
  * Tombstones take one of two shapes, and the constructor used decides which one.
  */
 using System.Text.Json.Serialization;
-using eldetra.Shared.Models.Cloud;
-using SSHMan.Shared.Models.Enrollment;
 using System.ComponentModel.DataAnnotations;
 
 namespace eldetra.Shared.Models;

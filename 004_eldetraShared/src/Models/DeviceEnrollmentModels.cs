@@ -6,8 +6,6 @@
  * are built through JsonConstructor.
  */
 using System.Text.Json.Serialization;
-using eldetra.Shared.Models.Cloud;
-using SSHMan.Shared.Models.Enrollment;
 using System.Collections.Generic;
 
 namespace eldetra.Shared.Models;

@@ -1,0 +1,5 @@
+namespace eldetra.Shared.Models;
+
+public class SelfServiceGuestDetails
+{
+}

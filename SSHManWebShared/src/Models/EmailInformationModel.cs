@@ -1,0 +1,5 @@
+namespace SSHManWeb.Shared.Models;
+
+public class EmailInformationModel
+{
+}
