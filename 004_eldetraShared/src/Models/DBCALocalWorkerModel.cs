@@ -291,6 +291,8 @@ namespace eldetra.Shared.Models
             this.CAHashing = dBCA.CAHashing;
             this.Organization = dBCA.Organization;
             this.OrganizationUnit = dBCA.OrganizationUnit;
+            this.State = dBCA.State;
+            this.Locale = dBCA.Locale;
             this.CommonName = dBCA.CommonName;
             this.CountryCode = ELDETRAConstants.BuildSubjectCountryCode(dBCA.CountryCode);
             this.AKVTenantID = dBCA.AKVTenantID;
