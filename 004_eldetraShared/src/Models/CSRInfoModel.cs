@@ -1,12 +1,12 @@
-namespace eldetra.Shared.Models
-{
-    /// <summary>
-    /// An uploaded CSR: its subject as text and the DER request it came from.
-    /// </summary>
-    public class CSRInfoModel
-    {
-        public string SubjectName { get; set; } = string.Empty;
+using System.Text.Json.Serialization;
 
-        public byte[] CSRBytes { get; set; } = [];
-    }
+namespace eldetra.Shared.Models;
+
+/// <summary>A certificate signing request: the subject text sent with it and its DER bytes.</summary>
+public class CSRInfoModel
+{
+    [JsonPropertyName("SubjectName")]
+    public string SubjectName { get; set; } = string.Empty;
+    [JsonPropertyName("CSRBytes")]
+    public byte[] CSRBytes { get; set; } = [];
 }
