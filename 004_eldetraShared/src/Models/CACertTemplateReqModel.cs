@@ -42,4 +42,16 @@ public class CACertTemplateReqModel
     public string SCEPUserName { get; set; } = string.Empty;
     [JsonPropertyName("SCEPChallengeLength")]
     public int SCEPChallengeLength { get; set; }
+    [JsonPropertyName("SSLCASubjectAltTypes")]
+    public List<APIResultModel> SSLCASubjectAltTypes { get; set; } = [];
+    [JsonPropertyName("AllowedDomains")]
+    public List<APIResultModel> AllowedDomains { get; set; } = [];
+    [JsonPropertyName("Approvers")]
+    public List<AADObjectModel> Approvers { get; set; } = [];
+    [JsonPropertyName("ApprovedAADRequesters")]
+    public List<AADObjectModel> ApprovedAADRequesters { get; set; } = [];
+    [JsonPropertyName("MDMConnections")]
+    public List<MDMConnectionDetails> MdmConnections { get; set; } = [];
+    [JsonPropertyName("ParentCAID")]
+    public string? ParentCAID { get; set; }
 }

@@ -41,4 +41,10 @@ public class CACreateRequestModel
     public bool OCSPEnabled { get; set; }
     [JsonPropertyName("PathLength")]
     public int PathLength { get; set; }
+    [JsonPropertyName("OCSPExtraLocations")]
+    public List<string> OCSPExtraLocations { get; set; } = [];
+    [JsonPropertyName("SecondaryLocations")]
+    public List<SecondaryCALocationsRequestModel> SecondaryLocations { get; set; } = [];
+    [JsonPropertyName("CATemplates")]
+    public List<CACertTemplateReqModel> CATemplates { get; set; } = [];
 }
