@@ -137,7 +137,7 @@ namespace eldetra.Shared.Services
         /// </summary>
         public static bool IsValidMSPCALocation(string location)
         {
-            return location != null && AppConstants.AZUREREGIONS.Contains(location);
+            return AppConstants.AZUREREGIONS.Contains(location);
         }
 
         private static bool IsSelfServiceProfileComplete(SelfServiceProfileModel selfServiceProfile)
