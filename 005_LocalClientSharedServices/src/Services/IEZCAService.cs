@@ -7,7 +7,8 @@ namespace LocalClientSharedServices.Services;
 public interface IEZCAService
 {
     /// <summary>
+    /// The url and token are given on each call, so one instance can target any server.
     /// Failures come back as a failed Result, not as a thrown exception.
     /// </summary>
-    public Task<Result<APIResultModel>> RequestSelfServiceCertificateAsync(string url, string token, SelfServiceCertRequest selfServiceCertRequest, CancellationToken cancellationToken = default);
+    public Task<Result<APIResultModel>> RequestSelfServiceCertificateAsync(string url, string token, SelfServiceCertRequest certRequest, CancellationToken cancellationToken = default);
 }
