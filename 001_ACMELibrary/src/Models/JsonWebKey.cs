@@ -10,20 +10,5 @@ namespace ACMELibrary.Models
         [JsonPropertyName("kty")]
         [JsonRequired]
         public string Kty { get; set; } = string.Empty;
-
-        [JsonPropertyName("n")]
-        public string? N { get; set; }
-
-        [JsonPropertyName("e")]
-        public string? E { get; set; }
-
-        [JsonPropertyName("crv")]
-        public string? Crv { get; set; }
-
-        [JsonPropertyName("x")]
-        public string? X { get; set; }
-
-        [JsonPropertyName("y")]
-        public string? Y { get; set; }
     }
 }

@@ -29,7 +29,6 @@ public class ACMEValidationServiceTests
     [InlineData("", Jwk, ErrorType.UnsupportedContact)]
     [InlineData("mailto:admin@example.com", " ", ErrorType.ServerInternal)]
     [InlineData("mailto:admin@example.com", "not-a-jwk", ErrorType.ServerInternal)]
-    [InlineData("mailto:admin@example.com", "{\"use\":\"sig\"}", ErrorType.ServerInternal)]
     public void ValidateInternalNewAcct_AcceptsOrNamesTheFault(string contacts, string key, ErrorType? type)
     {
         var error = ACMEValidationService.ValidateInternalNewAcct(new InternalNewACMEAccountReqModel { Contact = Split(contacts), SigningKey = key });

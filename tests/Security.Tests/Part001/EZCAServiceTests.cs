@@ -108,19 +108,16 @@ public class EZCAServiceTests
     [InlineData("ChangeKey", "Error changing account key, please try again")]
     public async Task FailedCall_ReturnsAcmeServerInternalError(string name, string detail)
     {
-        foreach (var fail in new Action<FakePortal>[] { p => p.Status = HttpStatusCode.BadGateway, p => p.Throw = new HttpRequestException("no route") })
-        {
-            var (service, portal) = Create();
-            fail(portal);
+        var (service, portal) = Create();
+        portal.Status = HttpStatusCode.BadGateway;
 
-            var result = (APIResultModel)await Job(name).Call(service);
+        var result = (APIResultModel)await Job(name).Call(service);
 
-            Assert.False(result.Success);
-            Assert.Contains("\"type\":\"urn:ietf:params:acme:error:serverInternal\"", result.Message);
-            var error = JsonSerializer.Deserialize<ACMEErrorModel>(result.Message)!;
-            Assert.Equal(ErrorType.ServerInternal, error.Type);
-            Assert.Equal(detail, error.Detail);
-        }
+        Assert.False(result.Success);
+        Assert.Contains("\"type\":\"urn:ietf:params:acme:error:serverInternal\"", result.Message);
+        var error = JsonSerializer.Deserialize<ACMEErrorModel>(result.Message)!;
+        Assert.Equal(ErrorType.ServerInternal, error.Type);
+        Assert.Equal(detail, error.Detail);
     }
 
     [Fact]

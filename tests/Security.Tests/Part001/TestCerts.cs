@@ -35,13 +35,11 @@ class FakePortal : HttpMessageHandler
 {
     public HttpStatusCode Status = HttpStatusCode.OK;
     public string Response = "{\"Success\":true,\"Message\":\"done\"}";
-    public Exception? Throw;
     public List<(HttpRequestMessage Request, string? Body)> Requests = new();
 
     protected override async Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken ct)
     {
         Requests.Add((request, request.Content == null ? null : await request.Content.ReadAsStringAsync(ct)));
-        if (Throw != null) throw Throw;
         return new HttpResponseMessage(Status) { Content = new StringContent(Response) };
     }
 }

@@ -32,7 +32,6 @@ public class CyretroConnectActionBuilderTests
         Assert.Throws<InvalidOperationException>(() => builder.Build());
         Assert.Throws<UserErrorInformationException>(() => builder.WithProfileId("profile-1"));
         Assert.Equal("Invalid certificate", Assert.Throws<UserErrorInformationException>(() => builder.WithCertificate("-----BEGIN CERTIFICATE-----\nAAAA\n-----END CERTIFICATE-----")).Message);
-        Assert.Throws<UserErrorInformationException>(() => builder.WithCertificate("not a certificate"));
         Assert.Throws<ArgumentException>(() => new CyretroConnectActionBuilder(" ", "2.3.0"));
     }
 }

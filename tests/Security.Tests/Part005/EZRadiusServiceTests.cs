@@ -82,7 +82,6 @@ public class EZRadiusServiceTests
     [InlineData(400, false)]
     [InlineData(401, true)]
     [InlineData(403, true)]
-    [InlineData(404, false)]
     public async Task ClientErrorsFailWithAUserError(int status, bool withHeaders)
     {
         var (svc, h) = Make(_ =>

@@ -12,11 +12,18 @@ public class HttpServiceTests
         return (new HttpService(NullLogger<HttpService>.Instance, new FakeHttpClientFactory(handler)), handler);
     }
 
-    [Fact] // The retry policy waits 2 s before the second attempt.
+    [Fact] // Each retry policy waits 2 s before the second attempt.
     public async Task RetriesA503ThenHandsBackTheAnswer()
     {
         var calls = 0;
-        var (svc, h) = Make(_ => ++calls == 1 ? FakeHandler.Json("busy", HttpStatusCode.ServiceUnavailable) : FakeHandler.Json("{\"id\":7}"));
+        var (svc, h) = Make(_ => ++calls % 2 == 1 ? FakeHandler.Json("busy", HttpStatusCode.ServiceUnavailable) : FakeHandler.Json("{\"id\":7}"));
+        var v2 = new HttpServiceV2(NullLogger<HttpServiceV2>.Instance, new FakeHttpClientFactory(h));
+
+        var posted = await v2.PostJsonAsync<string[], Dictionary<string, int>>("https://api.example/items/7", "tok", ["x"]);
+        Assert.Equal(7, posted.Value["id"]);
+        Assert.Equal(2, h.Requests.Count);
+        Assert.All(h.Requests, r => Assert.Equal((HttpMethod.Post, "Bearer tok", "[\"x\"]"), (r.Method, r.Auth, r.Body)));
+        h.Requests.Clear();
 
         var result = await svc.CallGenericAsync("https://api.example/items/7", "{\"name\":\"x\"}", "tok", HttpMethod.Put);
 

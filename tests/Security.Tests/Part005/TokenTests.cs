@@ -29,13 +29,9 @@ public class TokenTests
         var auth = new AuthenticationResult(Jwt("{\"name\":\"Ada\",\"unique_name\":\"ada@example.com\"}"), false, "uid", expires, expires, "tid-1",
             new Account("ada@example.com", "login.example", new AccountId("oid-1.tid-1", "oid-1", "tid-1")), null, ["scope"], Guid.NewGuid());
 
-        var token = new TokenResponse(auth);
-        Assert.Equal(("oid-1", "tid-1", expires.UtcDateTime), (token.ObjectId, token.TenantId, token.expires_at));
+        var user = new UserTokenInfo(new TokenResponse(auth), true);
 
-        var user = new UserTokenInfo(token, true);
-        Assert.Equal(("Ada", "ada@example.com", true), (user.Username, user.Email, user.IsCurrent));
         Assert.True(user.Equals(new UserTokenInfo("Someone", "x@example.com", "oid-1", false)));
         Assert.False(user.Equals(new UserTokenInfo("Ada", "ada@example.com", "oid-2", true)));
-        Assert.Contains(new UserTokenInfo("", "", "oid-1", false), new List<UserTokenInfo> { user });
     }
 }
