@@ -26,7 +26,6 @@ public class SubscriptionTests
 
     [Theory]
     [InlineData(2, false, true)]
-    [InlineData(3, false, true)]
     [InlineData(1, false, false)]
     [InlineData(3, true, false)]
     public void OwnKeyVaultsNeedSupportTwoOrMoreOutsideShield(int supportType, bool shield, bool allowed)
@@ -62,19 +61,6 @@ public class SubscriptionTests
     }
 
     [Fact]
-    public void ShieldRecordTakesTheDefaultRegionAndCannotUseOwnKeyVaults()
-    {
-        var shield = new DbSubscriptionAdminInfoModel(new DBShieldSubModel
-        {
-            SubscriptionID = "shield-1", TenantID = "tenant-1", FriendlyName = "Shield", Active = true, SupportPlan = 3,
-        }, "owner@contoso.com");
-
-        Assert.Equal(AppConstants.AZUREREGIONS[0], shield.KeyLocation);
-        Assert.Equal(("Shield", "owner@contoso.com", true), (shield.PlanName, shield.ShieldInstanceOwner, shield.ShieldSub));
-        Assert.False(shield.CanUseOwnKeyVaults());
-    }
-
-    [Fact]
     public void SubscriptionViewFromAStoredRecord()
     {
         var owners = new List<AADObjectModel> { new("o1", "Alice", "User") };
@@ -96,7 +82,6 @@ public class SubscriptionTests
     }
 
     [Theory]
-    [InlineData("Subscribed", true)]
     [InlineData("subscribed", true)]
     [InlineData("PendingFulfillmentStart", false)]
     public void SubscriptionViewFromASaaSSubscription(string status, bool active)

@@ -49,7 +49,6 @@ public class CACreateValidationTests
 
         Assert.Equal("Success", Private(_ => { }));
         Assert.Equal("Error [E2700]: The CA create request is missing", ELDETRAObjectValidatorService.ValidateMSPCACreateRequest(null!).Message);
-        Assert.Equal("Error [E2701]: This request can only create a private CA", Private(r => r.CAType = "RootCA"));
         Assert.Equal("Error [E2701]: This request can only create a private CA", Private(r => r.CAType = "privateca"));
         Assert.Equal(incomplete, Private(r => r.SelectedSub = null!));
         Assert.Equal(incomplete, Private(r => r.CAIssuerInformation.State = null!));

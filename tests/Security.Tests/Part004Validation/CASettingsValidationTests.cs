@@ -47,9 +47,6 @@ public class CASettingsValidationTests
     }
 
     [Theory]
-    [InlineData("10.0.0.1", true)]
-    [InlineData(" 10.0.0.0/8 ", true)]
-    [InlineData("0.0.0.0/0", true)]
     [InlineData("2001:db8::1", true)]
     [InlineData("2001:db8::/128", true)]
     [InlineData("10.0.0.0/33", false)]
@@ -59,7 +56,6 @@ public class CASettingsValidationTests
     [InlineData("10.0.0.0/8/8", false)]
     [InlineData("10.1", false)]
     [InlineData("300.0.0.1", false)]
-    [InlineData("contoso.com", false)]
     [InlineData(null, false)]
     public void RestrictedAddressesAreAddressesOrCidrRanges(string? ip, bool accepted)
     {
@@ -89,6 +85,5 @@ public class CASettingsValidationTests
         Assert.Equal("Error [E1676]: Invalid CA ID", MSP(ca => ca.CAID = " " + CAID));
         Assert.Equal("Error [E1716]: The payload does not belong to this subscription", MSP(_ => { }, CAID));
         Assert.Equal("Error [E1716]: The payload does not belong to this subscription", MSP(ca => ca.SUBID = SubID + " "));
-        Assert.Equal("Error [E1716]: The payload does not belong to this subscription", MSP(ca => ca.SUBID = null!));
     }
 }

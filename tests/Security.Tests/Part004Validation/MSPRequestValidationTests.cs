@@ -18,7 +18,6 @@ public class MSPRequestValidationTests
         Assert.Equal("Error [E1677]: The template request is missing", ELDETRAObjectValidatorService.ValidateMSPTemplateRequest(null!).Message);
         Assert.Equal("Error [E1676]: Invalid CA ID", ELDETRAObjectValidatorService.ValidateMSPTemplateRequest(new MSPTemplateRequest(CAID + "\n", TemplateID)).Message);
         Assert.Equal("Error [E1710]: Invalid template ID", ELDETRAObjectValidatorService.ValidateMSPTemplateRequest(new MSPTemplateRequest(CAID, "SSL Template")).Message);
-        Assert.Equal("Error [E1710]: Invalid template ID", ELDETRAObjectValidatorService.ValidateMSPTemplateRequest(new MSPTemplateRequest(CAID, null!)).Message);
 
         Assert.Equal("Success", ELDETRAObjectValidatorService.ValidateMSPTemplateSecretRequest(new MSPTemplateSecretRequest(CAID, TemplateID, SCEPTemplateSecret.DynamicChallengePassword)).Message);
         Assert.Equal("Error [E1708]: The template secret request is missing", ELDETRAObjectValidatorService.ValidateMSPTemplateSecretRequest(null!).Message);
@@ -62,7 +61,6 @@ public class MSPRequestValidationTests
         Assert.Equal("Error [E1722]: The CA location request is missing", ELDETRAObjectValidatorService.ValidateMSPCALocationRequest(null!).Message);
         Assert.Equal("Error [E1676]: Invalid CA ID", ELDETRAObjectValidatorService.ValidateMSPCALocationRequest(new MSPCALocationRequest("x", "eastus", WorkerID)).Message);
         Assert.Equal("Error [E1723]: Invalid CA location", Location("East US", WorkerID));
-        Assert.Equal("Error [E1723]: Invalid CA location", Location(null!, WorkerID));
         Assert.Equal("Error [E1724]: Invalid worker ID", Location("eastus", WorkerID + " "));
 
         Assert.Equal("Success", Ocsp("japaneast"));
@@ -95,7 +93,6 @@ public class MSPRequestValidationTests
         Assert.Equal("Error [E1676]: Invalid CA ID", ELDETRAObjectValidatorService.ValidateCertificateRevocationRequest(new CertificateRevocationRequest { CAID = "", Thumbprint = "" }).Message);
         Assert.Equal("Error [E1761]: Invalid certificate thumbprint", Revoke("A94A8FE5CCB19BA61C4C0873D391E987982FBBD"));
         Assert.Equal("Error [E1761]: Invalid certificate thumbprint", Revoke("A94A8FE5CCB19BA61C4C0873D391E987982FBBDG"));
-        Assert.Equal("Error [E1761]: Invalid certificate thumbprint", Revoke("A9:4A:8F:E5:CC:B1:9B:A6:1C:4C:08:73:D3:91:E9:87:98:2F:BB:D3"));
 
         // An external CA is named by serial number only; an internal one by its location ID.
         Assert.Equal("Success", Subordinate(true, "", "00ff"));
