@@ -3,32 +3,14 @@ using System.Text.Json.Serialization;
 namespace eldetra.Shared.Models;
 
 /// <summary>A request for a certificate with its subject alternative names, EKUs and key usages.</summary>
-public class CertificateCreateRequestV2Model
+public class CertificateCreateRequestV2Model : CertificateCreateRequestModel
 {
-    [JsonPropertyName("CAID")]
-    public string CAID { get; set; } = string.Empty;
-    [JsonPropertyName("TemplateID")]
-    public string TemplateID { get; set; } = string.Empty;
-    [JsonPropertyName("SubjectName")]
-    public string SubjectName { get; set; } = string.Empty;
     [JsonPropertyName("SubjectAltNames")]
     public List<SubjectAltValue> SubjectAltNames { get; set; } = [];
     [JsonPropertyName("EKUs")]
     public List<string> EKUs { get; set; } = [];
     [JsonPropertyName("KeyUsages")]
     public List<string> KeyUsages { get; set; } = [];
-    [JsonPropertyName("SelectedLocation")]
-    public string SelectedLocation { get; set; } = string.Empty;
-    [JsonPropertyName("ResourceID")]
-    public string ResourceID { get; set; } = string.Empty;
-    [JsonPropertyName("SecretName")]
-    public string SecretName { get; set; } = string.Empty;
-    [JsonPropertyName("ValidityInDays")]
-    public int ValidityInDays { get; set; }
-    [JsonPropertyName("AutoRenew")]
-    public bool AutoRenew { get; set; }
-    [JsonPropertyName("AutoRenewPercentage")]
-    public int AutoRenewPercentage { get; set; }
     [JsonPropertyName("UploadFullChainToAkv")]
     public bool UploadFullChainToAkv { get; set; }
     [JsonPropertyName("CertificateTags")]
