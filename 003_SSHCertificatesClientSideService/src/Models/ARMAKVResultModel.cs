@@ -1,16 +1,9 @@
-using Newtonsoft.Json;
-
 namespace SSHCertificatesClientSide.Models
 {
     /// <summary>
-    /// One page of an ARM list: {"value":[...],"nextLink":"..."}.
+    /// One page of an ARM list of key vaults.
     /// </summary>
-    public class ARMAKVResultModel
+    public class ARMAKVResultModel : ARMListPage<AKVResultChild>
     {
-        [JsonProperty("value")]
-        public List<AKVResultChild> Value { get; set; } = new List<AKVResultChild>();
-
-        [JsonProperty("nextLink")]
-        public string? NextLink { get; set; }
     }
 }

@@ -1,16 +1,9 @@
-using Newtonsoft.Json;
-
 namespace SSHCertificatesClientSide.Models
 {
     /// <summary>
-    /// One page of an ARM list: {"value":[...],"nextLink":"..."}.
+    /// One page of an ARM list of device-provisioning services.
     /// </summary>
-    public class ARMDeviceProvisioningResultModel
+    public class ARMDeviceProvisioningResultModel : ARMListPage<DPSResultChild>
     {
-        [JsonProperty("value")]
-        public List<DPSResultChild> Value { get; set; } = new List<DPSResultChild>();
-
-        [JsonProperty("nextLink")]
-        public string? NextLink { get; set; }
     }
 }

@@ -1,16 +1,9 @@
-using Newtonsoft.Json;
-
 namespace SSHCertificatesClientSide.Models
 {
     /// <summary>
-    /// One page of an ARM list: {"value":[...],"nextLink":"..."}.
+    /// One page of an ARM list of IoT hubs.
     /// </summary>
-    public class ARMIoTHubResultModel
+    public class ARMIoTHubResultModel : ARMListPage<IoTHubResultChild>
     {
-        [JsonProperty("value")]
-        public List<IoTHubResultChild> Value { get; set; } = new List<IoTHubResultChild>();
-
-        [JsonProperty("nextLink")]
-        public string? NextLink { get; set; }
     }
 }

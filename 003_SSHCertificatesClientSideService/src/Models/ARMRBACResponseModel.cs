@@ -1,16 +1,9 @@
-using Newtonsoft.Json;
-
 namespace SSHCertificatesClientSide.Models
 {
     /// <summary>
-    /// One page of an ARM list: {"value":[...],"nextLink":"..."}.
+    /// One page of an ARM list of role assignments.
     /// </summary>
-    public class ARMRBACResponseModel
+    public class ARMRBACResponseModel : ARMListPage<ARMACLs>
     {
-        [JsonProperty("value")]
-        public List<ARMACLs> Value { get; set; } = new List<ARMACLs>();
-
-        [JsonProperty("nextLink")]
-        public string? NextLink { get; set; }
     }
 }

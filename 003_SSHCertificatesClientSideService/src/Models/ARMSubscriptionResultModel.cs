@@ -1,16 +1,9 @@
-using Newtonsoft.Json;
-
 namespace SSHCertificatesClientSide.Models
 {
     /// <summary>
-    /// One page of an ARM list: {"value":[...],"nextLink":"..."}.
+    /// One page of an ARM list of subscriptions or resource groups.
     /// </summary>
-    public class ARMSubscriptionResultModel
+    public class ARMSubscriptionResultModel : ARMListPage<SubscriptionValue>
     {
-        [JsonProperty("value")]
-        public List<SubscriptionValue> Value { get; set; } = new List<SubscriptionValue>();
-
-        [JsonProperty("nextLink")]
-        public string? NextLink { get; set; }
     }
 }
