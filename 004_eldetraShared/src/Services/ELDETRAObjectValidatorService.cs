@@ -165,9 +165,8 @@ namespace eldetra.Shared.Services
 
         private static bool AreSelfServiceRequestersNamedByID(SelfServiceProfileModel selfServiceProfile)
         {
-            return selfServiceProfile.Acls.All(acl =>
-                FormatCheckerService.IsGuidWithoutWhitespace(acl.ObjectID)
-                && TemplateACLObjectTypes.Contains(acl.ObjectType));
+            // The same rule as for approvers and requesters, read from each ACL's object ID and type.
+            return AreDirectoryObjectsNamedByID([.. selfServiceProfile.Acls.Select(acl => new AADObjectModel(acl.ObjectID, string.Empty, acl.ObjectType))]);
         }
 
         /// <summary>
