@@ -19,6 +19,7 @@ namespace ACMELibrary.Services
 
         private readonly HttpClient _httpClient;
         private CertificateTokenModel? _token;
+        private string? _tokenThumbprint;
         private readonly string _baseUrl;
 
         public EZCAService(
@@ -323,8 +324,9 @@ namespace ACMELibrary.Services
 
         private void GetToken(X509Certificate2 clientCertificate)
         {
-            if (_token == null || _token.ExpiresOn < DateTimeOffset.UtcNow)
+            if (_token == null || _token.ExpiresOn < DateTimeOffset.UtcNow || _tokenThumbprint != clientCertificate.Thumbprint)
             {
+                _tokenThumbprint = clientCertificate.Thumbprint;
                 this.CreateRsaJwtToken(clientCertificate);
             }
         }

@@ -141,6 +141,23 @@ public class EZCAServiceTests
         Assert.Contains("certificate not trusted", failed.Message);
     }
 
+    [Fact]
+    public async Task EachCall_IsSignedWithTheCertificateItPasses()
+    {
+        var (service, portal) = Create();
+        var other = TestCerts.Create("CN=renewed-client");
+
+        await service.CheckAuthenticationAsync(Cert);
+        await service.CheckAuthenticationAsync(other);
+        await service.CheckAuthenticationAsync(other);
+
+        var tokens = portal.Requests.Select(r => r.Request.Headers.Authorization!.Parameter!).ToList();
+        Assert.Equal(Cert.Thumbprint, JWT.Headers(tokens[0])["x5t"]);
+        Assert.Equal(other.Thumbprint, JWT.Headers(tokens[1])["x5t"]);
+        JWT.Decode(tokens[1], other.GetRSAPublicKey(), JwsAlgorithm.RS256);
+        Assert.Equal(tokens[1], tokens[2]);
+    }
+
     [Theory]
     [InlineData("https://ca.example.test/", "https://ca.example.test")]
     [InlineData(null, "https://portal.ezca.io")]
