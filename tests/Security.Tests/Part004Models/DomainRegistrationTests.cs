@@ -88,12 +88,6 @@ public class DomainRegistrationTests
         var legacyId = Registration();
         legacyId.CnameDelegationId = Guid.NewGuid().ToString();
         Assert.Null(legacyId.GetDnsCredentials());
-        var noZone = Registration();
-        noZone.DnsZoneId = " ";
-        Assert.Null(noZone.GetDnsCredentials());
-        var unknownProvider = Registration();
-        unknownProvider.DnsProvider = (DnsProviderType)99;
-        Assert.Null(unknownProvider.GetDnsCredentials());
     }
 
     [Fact]

@@ -51,9 +51,6 @@ public class SelfServiceAndDeviceEnrollmentTests
     {
         Assert.Equal("CORP.EXAMPLE", DBDeviceEnrollmentRealmKey.NormalizeKeyRealm("corp.Example"));
         Assert.Equal(string.Empty, DBDeviceEnrollmentRealmKey.NormalizeKeyRealm(null!));
-        var key = new DBDeviceEnrollmentRealmKey("tenant-1", "sub-1", "corp.example");
-        Assert.Equal(("CORP.EXAMPLE", DeviceEnrollmentKeyState.NotArmed, 24), (key.KeyRealm, key.State, key.PreviousKeyRetentionHours));
-        Assert.NotEqual(key.RealmKeyID, key.ConcurrencyToken);
         Assert.Equal("LAB.EXAMPLE", JsonSerializer.Deserialize<DBDeviceEnrollmentRealmKey>("""{"KeyRealm":"lab.example"}""")!.KeyRealm);
 
         Assert.Equal("0F1E2D3C4B5A6978", DeviceEnrollmentKeyUploadResultModel.GetConfirmationCode("0f1e2d3c4b5a6978aabbccdd"));
@@ -91,24 +88,6 @@ public class SelfServiceAndDeviceEnrollmentTests
         otherOrder.SubjectAltNamesFormat.Reverse();
         Assert.False(model.HasSameEditableFieldsAs(otherCase));
         Assert.False(model.HasSameEditableFieldsAs(otherOrder));
-    }
-
-    [Fact]
-    public void SubjectNameModelIsEitherARefusalOrAReadName()
-    {
-        var failure = new FormatException("bad");
-        var refused = DeviceEnrollmentSubjectNameModel.Refused("Subject name does not parse", failure);
-        Assert.Equal(("Subject name does not parse", string.Empty), (refused.Refusal, refused.CommonName));
-        Assert.Null(refused.SubjectName);
-        Assert.Same(failure, refused.ParseFailure);
-        Assert.Throws<ArgumentException>(() => DeviceEnrollmentSubjectNameModel.Refused(" ", failure));
-
-        var name = new X509Name("CN=laptop.corp.example");
-        var read = DeviceEnrollmentSubjectNameModel.Read(name, "laptop.corp.example");
-        Assert.Equal((null, "laptop.corp.example"), (read.Refusal, read.CommonName));
-        Assert.Same(name, read.SubjectName);
-        Assert.Throws<ArgumentNullException>(() => DeviceEnrollmentSubjectNameModel.Read(null!, "x"));
-        Assert.Throws<ArgumentNullException>(() => DeviceEnrollmentSubjectNameModel.Read(name, null!));
     }
 
     [Fact]

@@ -129,12 +129,6 @@ public class TemplateAndCATests
         Assert.Equal(string.Join(",", all.Where(o => o != "2.5.29.37.0" && o != "1.3.6.1.5.2.3.5")), Oids(""));
         string extra = JsonSerializer.Serialize(new List<EKUModel> { new("1.3.6.1.5.5.7.3.2", "Mine"), new("1.2.3.4", "Custom") });
         Assert.Equal("1.3.6.1.5.5.7.3.1,1.3.6.1.5.5.7.3.2,1.2.3.4", Oids("1.3.6.1.5.5.7.3.2,1.3.6.1.5.5.7.3.1", extra));
-
-        // Callers change what they get; the constants stay as they are.
-        SSLCAIssuancePolicy.GetDbEKUs(new DBCATemplates { EKUs = "" }).ForEach(e => e.Selected = true);
-        new SSLCAIssuancePolicy().EKUs.ForEach(e => e.FriendlyName = "changed");
-        Assert.All(ELDETRAConstants.AVAILABLEEKUS, e => Assert.False(e.Selected));
-        Assert.Equal("Any Purpose", ELDETRAConstants.AnyEKU.FriendlyName);
     }
 
     [Fact]

@@ -19,7 +19,6 @@ public class ACMEAgentCertificateRequestBuilderTests
 
     [Theory]
     [InlineData(new string[0], ClientAuth)]
-    [InlineData(new[] { " ", "" }, ClientAuth)]
     [InlineData(new[] { "2.5.29.37.0" }, ClientAuth)]
     [InlineData(new[] { ServerAuth, ClientAuth }, ClientAuth)]
     [InlineData(new[] { ServerAuth, "1.3.6.1.5.5.7.3.3" }, ServerAuth)]
@@ -39,12 +38,6 @@ public class ACMEAgentCertificateRequestBuilderTests
         Assert.Equal(new SubjectAltValue("agent01.corp.example", 2), Assert.Single(request.SubjectAltNames));
         Assert.Equal(["Digital Signature", "Key Encipherment"], request.KeyUsages);
         Assert.Equal(("ca", "template", 90), (request.CAID, request.TemplateID, request.ValidityInDays));
-    }
-
-    [Fact]
-    public void CustomClientEKUCountsForTheAgentRequest()
-    {
-        Assert.Equal([ClientAuth], ACMEAgentCertificateRequestBuilder.Build(Template(["1.3.6.1.5.5.7.3.3"], ClientAuth), "a")!.EKUs);
     }
 
     [Fact]

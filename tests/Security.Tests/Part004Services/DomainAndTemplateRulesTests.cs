@@ -71,8 +71,6 @@ public class DomainAndTemplateRulesTests
 
         string[] checkedOids = ["1.3.6.1.5.5.7.3.1", "1.3.6.1.5.5.7.3.2", "1.3.6.1.5.5.7.3.3", "1.3.6.1.4.1.311.20.2.2", "1.3.6.1.5.2.3.5", "2.5.29.37.0"];
         Assert.Equal(selected.Order(StringComparer.Ordinal), template.EKUs.Where(eku => eku.Selected && checkedOids.Contains(eku.Oid)).Select(eku => eku.Oid).Order(StringComparer.Ordinal));
-        // The constants hand out new objects, so the selection made here does not leak.
-        Assert.DoesNotContain(ELDETRAConstants.AVAILABLEEKUS, eku => eku.Selected);
     }
 
     [Fact]

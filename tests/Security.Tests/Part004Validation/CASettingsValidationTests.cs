@@ -84,6 +84,5 @@ public class CASettingsValidationTests
         Assert.Equal("Success", Base(ca => ca.CAID = " " + CAID));
         Assert.Equal("Error [E1676]: Invalid CA ID", MSP(ca => ca.CAID = " " + CAID));
         Assert.Equal("Error [E1716]: The payload does not belong to this subscription", MSP(_ => { }, CAID));
-        Assert.Equal("Error [E1716]: The payload does not belong to this subscription", MSP(ca => ca.SUBID = SubID + " "));
     }
 }

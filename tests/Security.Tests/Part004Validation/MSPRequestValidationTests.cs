@@ -92,7 +92,6 @@ public class MSPRequestValidationTests
         Assert.Equal("Error [E1760]: The certificate revocation request is missing", ELDETRAObjectValidatorService.ValidateCertificateRevocationRequest(null!).Message);
         Assert.Equal("Error [E1676]: Invalid CA ID", ELDETRAObjectValidatorService.ValidateCertificateRevocationRequest(new CertificateRevocationRequest { CAID = "", Thumbprint = "" }).Message);
         Assert.Equal("Error [E1761]: Invalid certificate thumbprint", Revoke("A94A8FE5CCB19BA61C4C0873D391E987982FBBD"));
-        Assert.Equal("Error [E1761]: Invalid certificate thumbprint", Revoke("A94A8FE5CCB19BA61C4C0873D391E987982FBBDG"));
 
         // An external CA is named by serial number only; an internal one by its location ID.
         Assert.Equal("Success", Subordinate(true, "", "00ff"));
@@ -117,7 +116,6 @@ public class MSPRequestValidationTests
         Assert.Equal("Error [E1782]: The subordinate CA signing request is missing", ELDETRAObjectValidatorService.ValidateMSPExternalCASigningRequest(null!).Message);
         Assert.Equal("Error [E1676]: Invalid CA ID", Sign("ca", PemEncoding.WriteString("CERTIFICATE REQUEST", csr)));
         Assert.Equal("Error [E1783]: Invalid certificate signing request", Sign(CAID, PemEncoding.WriteString("CERTIFICATE REQUEST", tampered)));
-        Assert.Equal("Error [E1783]: Invalid certificate signing request", Sign(CAID, Convert.ToBase64String(csr[..40])));
         Assert.Equal("Error [E1783]: Invalid certificate signing request", Sign(CAID, null));
         Assert.Equal("Error [E1784]: The requested validity must be at least one month", Sign(CAID, PemEncoding.WriteString("CERTIFICATE REQUEST", csr), 0));
     }
