@@ -52,6 +52,8 @@ namespace eldetra.Shared.Models
             var value = obj as SubjectAltValue;
             return value != null && value.ValueSTR == ValueSTR && value.SubjectAltType == SubjectAltType;
         }
+
+        public override int GetHashCode() => HashCode.Combine(ValueSTR, SubjectAltType);
     }
 
     

@@ -104,8 +104,8 @@ namespace eldetra.Shared.Models
             ClientID = connection.ClientID;
             ClientSecret = connection.ClientSecret;
 
-            // Throws if whitelistedDevices is null, even though the parameter allows null.
-            WhitelistedDevices = whitelistedDevices.Select(x => new WhitelistedDeviceDetails(x)).ToList();
+            // A null list leaves the whitelist empty.
+            WhitelistedDevices = whitelistedDevices?.Select(x => new WhitelistedDeviceDetails(x)).ToList() ?? [];
         }
 
         /// <summary>

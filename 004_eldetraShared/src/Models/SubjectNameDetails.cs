@@ -1,3 +1,4 @@
+using eldetra.Shared.Services;
 using System.Text.Json.Serialization;
 
 namespace eldetra.Shared.Models;
@@ -42,8 +43,8 @@ public class SubjectNameDetails
 
     /// <summary>
     /// Builds the subject as comma-separated attribute pairs, emailing first and CN last; null or
-    /// empty fields are skipped. Example: C="US", O="Contoso", CN="web" gives "C=US, O=Contoso,
-    /// CN=web".
+    /// empty fields are skipped, and each value is escaped so that a comma or equals sign stays in
+    /// its own attribute. Example: C="US", O="Contoso", CN="web" gives "C=US, O=Contoso, CN=web".
     /// </summary>
     public string ToX509NameString()
     {
@@ -52,22 +53,22 @@ public class SubjectNameDetails
         var nameStrings = new List<string>();
 
         if (!string.IsNullOrEmpty(Email))
-            nameStrings.Add($"EMAILADDRESS={Email}");
+            nameStrings.Add($"EMAILADDRESS={X509NameService.EscapeAttributeValue(Email)}");
 
         if (!string.IsNullOrEmpty(SerialNumber))
-            nameStrings.Add($"SERIALNUMBER={SerialNumber}");
+            nameStrings.Add($"SERIALNUMBER={X509NameService.EscapeAttributeValue(SerialNumber)}");
 
         if (!string.IsNullOrEmpty(C))
-            nameStrings.Add($"C={C}");
+            nameStrings.Add($"C={X509NameService.EscapeAttributeValue(C)}");
 
         if (!string.IsNullOrEmpty(L))
-            nameStrings.Add($"L={L}");
+            nameStrings.Add($"L={X509NameService.EscapeAttributeValue(L)}");
 
         if (!string.IsNullOrEmpty(T))
-            nameStrings.Add($"T={T}");
+            nameStrings.Add($"T={X509NameService.EscapeAttributeValue(T)}");
 
         if (!string.IsNullOrEmpty(ST))
-            nameStrings.Add($"ST={ST}");
+            nameStrings.Add($"ST={X509NameService.EscapeAttributeValue(ST)}");
 
         // Each OU becomes its own entry, in list order; an empty OU string is still added as
         // "OU=".
@@ -75,22 +76,22 @@ public class SubjectNameDetails
         {
             foreach(var OU in OUs)
             {
-                nameStrings.Add($"OU={OU}");
+                nameStrings.Add($"OU={X509NameService.EscapeAttributeValue(OU)}");
             }
         }
 
         if (!string.IsNullOrEmpty(O))
-            nameStrings.Add($"O={O}");
+            nameStrings.Add($"O={X509NameService.EscapeAttributeValue(O)}");
 
         if (!string.IsNullOrEmpty(GivenName))
-            nameStrings.Add($"GIVENNAME={GivenName}");
+            nameStrings.Add($"GIVENNAME={X509NameService.EscapeAttributeValue(GivenName)}");
 
         // The surname key is lowercase here, unlike the other keys.
         if (!string.IsNullOrEmpty(Surname))
-            nameStrings.Add($"surname={Surname}");
+            nameStrings.Add($"surname={X509NameService.EscapeAttributeValue(Surname)}");
 
         if (!string.IsNullOrEmpty(CN))
-            nameStrings.Add($"CN={CN}");
+            nameStrings.Add($"CN={X509NameService.EscapeAttributeValue(CN)}");
 
         // If every field is empty the result is an empty string.
         return string.Join(", ", nameStrings);

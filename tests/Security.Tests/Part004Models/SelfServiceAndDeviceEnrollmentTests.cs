@@ -106,5 +106,16 @@ public class SelfServiceAndDeviceEnrollmentTests
         Assert.Equal(["Doe"], name.GetValueList(X509Name.Surname));
         Assert.Equal("C=US, CN=web", new SubjectNameDetails { C = "US", L = "", CN = "web" }.ToX509NameString());
         Assert.Equal(string.Empty, new SubjectNameDetails().ToX509NameString());
+
+        var quoted = new X509Name(new SubjectNameDetails { O = "Smith, Jones", CN = "web, OU=Sales" }.ToX509NameString());
+        Assert.Empty(quoted.GetValueList(X509Name.OU));
+        Assert.Equal(["Smith, Jones"], quoted.GetValueList(X509Name.O));
+        Assert.Equal(["web, OU=Sales"], quoted.GetValueList(X509Name.CN));
+    }
+
+    [Fact]
+    public void StoredMdmConnectionWithoutADeviceListHasAnEmptyWhitelist()
+    {
+        Assert.Empty(new MDMConnectionDetails(new DBMDMConnection(), (List<DBWhitelistedDevice>?)null).WhitelistedDevices);
     }
 }
