@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Security;
 using System.Text;
 
 // Service class to handle the replacement of Wi-Fi profile values dynamically
@@ -7,9 +8,9 @@ using System.Text;
 namespace EZRadiusCentral.Shared.Services
 {
     /// <summary>
-    /// Fills Wi-Fi profile templates by plain string replacement of $NAME$ placeholders;
-    /// placeholders missing from a template are left alone, and any not replaced stay in the output
-    /// as literal text.
+    /// Fills Wi-Fi profile templates by plain string replacement of $NAME$ placeholders, with
+    /// network, profile and display names XML-escaped; placeholders missing from a template are left
+    /// alone, and any not replaced stay in the output as literal text.
     /// </summary>
     public static class WifiReplacementService
     {
@@ -42,9 +43,9 @@ namespace EZRadiusCentral.Shared.Services
                 .Replace("$PAYLOADCERTIFICATE$", payloadCert)
                 .Replace("$CERTIFICATE$", clientCert)
                 .Replace("$PASSWORD$", clientKey)
-                .Replace("$PROFILENAME$", profileName)
-                .Replace("$DISPLAYNAME$", displayName)
-                .Replace("$SSIDNAME$", ssidName)
+                .Replace("$PROFILENAME$", SecurityElement.Escape(profileName))
+                .Replace("$DISPLAYNAME$", SecurityElement.Escape(displayName))
+                .Replace("$SSIDNAME$", SecurityElement.Escape(ssidName))
                 .Replace("$WPA$", wpa )
                 .Replace("$AutoJoin$", autoJoin ? "true" : "false")
                 .Replace("$GUID1$", Guid.NewGuid().ToString().ToUpper())
@@ -69,7 +70,7 @@ namespace EZRadiusCentral.Shared.Services
                 .Replace("$GUID1$", Guid.NewGuid().ToString().ToUpper())
                 .Replace("$GUID2$", Guid.NewGuid().ToString().ToUpper())
                 .Replace("$PROFILEVERSION$", profileVersion)
-                .Replace("$PROFILENAME$", profileName);
+                .Replace("$PROFILENAME$", SecurityElement.Escape(profileName));
 
             return eapTlsConfig;
         }
@@ -100,7 +101,7 @@ namespace EZRadiusCentral.Shared.Services
                 .Replace("$PAYLOADCERTIFICATE$", payloadCert)
                 .Replace("$CERTIFICATE$", clientCert)
                 .Replace("$PASSWORD$", clientKey)
-                .Replace("$SSIDNAME$", ssidName)
+                .Replace("$SSIDNAME$", SecurityElement.Escape(ssidName))
                 .Replace("$WPA$", wpa)
                 .Replace("$AutoJoin$", autoJoin ? "true" : "false")
                 .Replace("$GUID1$", Guid.NewGuid().ToString().ToUpper())
@@ -142,9 +143,9 @@ namespace EZRadiusCentral.Shared.Services
                 .Replace("$PAYLOADCERTIFICATE$", payloadCert)
                 .Replace("$CERTIFICATE$", clientCert)
                 .Replace("$PASSWORD$", clientKey)
-                .Replace("$PROFILENAME$", profileName)
-                .Replace("$DISPLAYNAME$", displayName)
-                .Replace("$SSIDNAME$", ssidName)
+                .Replace("$PROFILENAME$", SecurityElement.Escape(profileName))
+                .Replace("$DISPLAYNAME$", SecurityElement.Escape(displayName))
+                .Replace("$SSIDNAME$", SecurityElement.Escape(ssidName))
                 .Replace("$WPA$", wpa )
                 .Replace("$AutoJoin$", autoJoin ? "true" : "false")
                 .Replace("$GUID1$", Guid.NewGuid().ToString().ToUpper())
@@ -177,8 +178,8 @@ namespace EZRadiusCentral.Shared.Services
                 .Replace("$ROOTCERTIFICATE$", rootCa)
                 .Replace("$INTERMEDIATECERTIFICATE$", issuingCa)
                 .Replace("$PAYLOADCERTIFICATE$", payloadCert)
-                .Replace("$PROFILENAME$", profileName)
-                .Replace("$SSIDNAME$", ssidName)
+                .Replace("$PROFILENAME$", SecurityElement.Escape(profileName))
+                .Replace("$SSIDNAME$", SecurityElement.Escape(ssidName))
                 .Replace("$UserName$", userName)
                 .Replace("$AutoJoin$", autoJoin ? "true" : "false")
                 .Replace("$WPA$", wpa )
@@ -199,7 +200,7 @@ namespace EZRadiusCentral.Shared.Services
             eapTlsConfig = eapTlsConfig
                 .Replace("$CAThumbprint$", AddSpaces(rootCAThumbprint))
                 .Replace("$SSIDHEX$", ConvertStringToHex(ssidName))
-                .Replace("$SSIDNAME$", ssidName)
+                .Replace("$SSIDNAME$", SecurityElement.Escape(ssidName))
                 .Replace("$WPA$", (wpa == "WPA2 Enterprise" ? "WPA2" : "WPA3ENT"));
 
             return eapTlsConfig;
@@ -214,7 +215,7 @@ namespace EZRadiusCentral.Shared.Services
             eapTlsConfig = eapTlsConfig
                 .Replace("$CAThumbprint$", AddSpaces(rootCAThumbprint))
                 .Replace("$SSIDHEX$", ConvertStringToHex(ssidName))
-                .Replace("$SSIDNAME$", ssidName)
+                .Replace("$SSIDNAME$", SecurityElement.Escape(ssidName))
                 .Replace("$WPA$", (wpa == "WPA2 Enterprise" ? "WPA2" : "WPA3ENT"));
 
             return eapTlsConfig;
@@ -226,7 +227,7 @@ namespace EZRadiusCentral.Shared.Services
             eapTlsConfig = eapTlsConfig
                 .Replace("$CAThumbprint$", AddSpaces(rootCAThumbprint))
                 .Replace("$SSIDHEX$", ConvertStringToHex(ssidName))
-                .Replace("$SSIDNAME$", ssidName)
+                .Replace("$SSIDNAME$", SecurityElement.Escape(ssidName))
                 .Replace("$IssuerHash$", rootCAIssuer)
                 .Replace("$WPA$", (wpa == "WPA2 Enterprise" ? "WPA2" : "WPA3ENT"));
 

@@ -50,6 +50,11 @@ public class WifiReplacementServiceTests
         Assert.Contains("<string>WPA3</string>", xml);
         Assert.Contains("<false/>", xml);
         Assert.Contains("<string>Shown</string>", xml);
+
+        var named = XDocument.Parse(WifiReplacementService.ReplaceAppleEAPTLSValues(AppleTls, "", "", "Q0xJRU5U", "secret",
+            "R&D", "Tom & Jerry <5G>", false, "WPA3 Enterprise")).Descendants("string").Select(s => s.Value);
+        Assert.Contains("Tom & Jerry <5G>", named);
+        Assert.Contains("Wifi-Profile-R&D", named);
     }
 
     [Fact]
@@ -103,6 +108,7 @@ public class WifiReplacementServiceTests
         Assert.Equal("<WLANProfile><hex>5769</hex><name>Wi</name><auth>WPA2</auth><tp>A1 B2 C3</tp><ih>00FF</ih></WLANProfile>", tls);
         Assert.Contains("<hex>636166C3A9</hex>", ttls);
         Assert.Contains("<auth>WPA3ENT</auth>", ttls);
+        Assert.Equal("R&D <5G>", XDocument.Parse(WifiReplacementService.ReplaceWindowsEAPTLSValues(template, "A1", "R&D <5G>", "")).Root!.Element("name")!.Value);
         Assert.Equal(tls.Replace("<ih>00FF</ih>", "<ih>$IssuerHash$</ih>"), WifiReplacementService.ReplaceWindowsEAPTLSValues(template, "A1B2C3", "Wi", "WPA2 Enterprise"));
     }
 }
