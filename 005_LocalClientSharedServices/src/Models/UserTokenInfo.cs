@@ -36,9 +36,13 @@ namespace LocalClientSharedServices.Models
         public bool IsCurrent { get; set; }
 
         public bool Equals(UserTokenInfo? other) {
-            // Two instances with null ObjectId compare equal, and so does a null-ObjectId instance
-            // against null.
-            return string.Equals(ObjectId, other?.ObjectId);
+            // An instance without ObjectId, such as one from a deserialized token, equals only
+            // itself, and no instance equals null.
+            return ReferenceEquals(this, other) || other is not null && ObjectId is not null && string.Equals(ObjectId, other.ObjectId);
         }
+
+        public override bool Equals(object? obj) => Equals(obj as UserTokenInfo);
+
+        public override int GetHashCode() => ObjectId?.GetHashCode() ?? 0;
     }
 }

@@ -22,11 +22,11 @@ public class PersistentStorageService : IPersistentStorageService
     {
         try
         {
-            // A file that already exists has its folder. CreateDirectory leaves existing folders
-            // untouched.
+            // A file that already exists has its folder, and a bare file name's folder is the
+            // current one. CreateDirectory leaves existing folders untouched.
             if (!File.Exists(filePath))
             {
-                Directory.CreateDirectory(Path.GetDirectoryName(filePath));
+                Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(filePath))!);
             }
             // Replaces the whole file. Cancellation throws here and is caught below, so the caller
             // gets a failed result, never an exception.

@@ -23,6 +23,9 @@ public class LocalStorageTests
             Assert.False(File.Exists(file));
             Assert.True(store.Delete(file).Value);
             Assert.False((await store.SaveAsync(file, "x", new CancellationToken(true))).IsSuccessful);
+            var bare = Path.GetFileName(dir) + ".json";
+            Assert.True((await store.SaveAsync(bare, "bare")).Value);
+            Assert.True(store.Delete(bare).Value);
         }
         finally
         {

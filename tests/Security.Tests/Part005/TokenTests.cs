@@ -33,5 +33,10 @@ public class TokenTests
 
         Assert.True(user.Equals(new UserTokenInfo("Someone", "x@example.com", "oid-1", false)));
         Assert.False(user.Equals(new UserTokenInfo("Ada", "ada@example.com", "oid-2", true)));
+        Assert.Single(new HashSet<UserTokenInfo> { user, new UserTokenInfo("Someone", "x@example.com", "oid-1", false) });
+
+        var stored = new UserTokenInfo(JsonSerializer.Deserialize<TokenResponse>(JsonSerializer.Serialize(new TokenResponse(auth)))!);
+        Assert.False(stored.Equals(new UserTokenInfo("Bob", "bob@example.com", null!, false)));
+        Assert.False(stored.Equals(null));
     }
 }
