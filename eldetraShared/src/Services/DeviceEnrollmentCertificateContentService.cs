@@ -319,14 +319,14 @@ namespace eldetra.Shared.Services
 
             try
             {
-                var parsedSubjectAltNamesObj = JsonSerializer.Deserialize<List<SubjectAlternateNameModel>>( subjectAltNames );
+                var parsedSubjectAltNames = JsonSerializer.Deserialize<List<SubjectAlternateNameModel>>( subjectAltNames );
 
                 // Deserialize returns null for the JSON literal null. That case is treated as
                 // invalid, along with any list that contains a null element such as [null].
-                return parsedSubjectAltNamesObj == null ||
-                    parsedSubjectAltNamesObj.Any( subjectAltName => subjectAltName == null )
+                return parsedSubjectAltNames == null ||
+                    parsedSubjectAltNames.Any( subjectAltName => subjectAltName == null )
                         ? null
-                        : parsedSubjectAltNamesObj;
+                        : parsedSubjectAltNames;
             }
             catch ( JsonException )
             {

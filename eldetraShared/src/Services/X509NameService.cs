@@ -206,9 +206,9 @@ public static class X509NameService
             // The fallback parses CSRBytes, so if those are missing or invalid, this constructor's
             // exception replaces the original one rather than being caught.
             var csr = new Pkcs10CertificationRequest(csrInfo.CSRBytes);
-            var csrInfoObject = csr.GetCertificationRequestInfo();
+            var certificationRequestInfo = csr.GetCertificationRequestInfo();
 
-            return (csrInfoObject.Subject, ex);
+            return (certificationRequestInfo.Subject, ex);
         }
     }
 
