@@ -30,8 +30,7 @@ public static class X509NameService
     private const string AttributeValueSpecialCharacters = "\\\",+;<>=";
 
     /// <summary>
-    /// One shared converter is used by all calls. It keeps no state between calls in the code
-    /// shown.
+    /// One shared converter is used by all calls. It keeps no state between calls.
     /// </summary>
     private static readonly LegacySubjectEntryConverter EntryConverter = new();
 
