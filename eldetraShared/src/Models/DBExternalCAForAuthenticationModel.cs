@@ -46,6 +46,6 @@ public class DBExternalCAForAuthenticationModel
         CheckCRL = externalCAForAuthenticationModel.CheckCRL;
         // Converting a DateTime to DateTimeOffset uses its Kind. An Unspecified or Local value
         // gets the machine's local offset, while a Utc value gets offset zero.
-        ExpiryDate = (DateTimeOffset)expiryDate;
+        ExpiryDate = expiryDate;
     }
 }
