@@ -216,14 +216,14 @@ namespace ACMELibrary.Services
             var result = await CallGeneric(route, JsonSerializer.Serialize(certReq), HttpMethod.Post);
             if (result.Success)
             {
-                var deserReuslt = JsonSerializer.Deserialize<APIResultModel>(result.Message) ?? new APIResultModel(false, $"Error deserializing response: {result.Message}");
-                if(deserReuslt.Success)
+                var deserializedResult = JsonSerializer.Deserialize<APIResultModel>(result.Message) ?? new APIResultModel(false, $"Error deserializing response: {result.Message}");
+                if(deserializedResult.Success)
                 {
-                    return deserReuslt.Message;
+                    return deserializedResult.Message;
                 }
                 else
                 {
-                    throw new Exception(deserReuslt.Message);
+                    throw new Exception(deserializedResult.Message);
                 }               
             }
             else
