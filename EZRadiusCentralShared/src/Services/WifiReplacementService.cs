@@ -246,8 +246,8 @@ namespace EZRadiusCentral.Shared.Services
             }
 
             return payloadCertificateXmlTemplate
-                .Replace("$ROOT_CERT_UUID$", !string.IsNullOrWhiteSpace(rootCA) ? $"<string>{rootGuid}</string>" : $"{string.Empty}")
-                .Replace("$ISSUING_CERT_UUID$", !string.IsNullOrWhiteSpace(intermediateCA) ? $"<string>{intermediateGuid}</string>" : $"{string.Empty}" );
+                .Replace("$ROOT_CERT_UUID$", !string.IsNullOrWhiteSpace(rootCA) ? $"<string>{rootGuid}</string>" : string.Empty)
+                .Replace("$ISSUING_CERT_UUID$", !string.IsNullOrWhiteSpace(intermediateCA) ? $"<string>{intermediateGuid}</string>" : string.Empty );
         }
 
         /// <summary>
