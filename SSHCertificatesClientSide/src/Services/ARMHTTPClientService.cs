@@ -19,7 +19,7 @@ namespace SSHCertificatesClientSide.Services
     public class ARMHTTPClientService
     {
         private const string OwnerRoleScope = "/providers/Microsoft.Authorization/roleDefinitions/8e3af657-a8ff-443c-a75c-2fe8c4bcb635";
-        private const string CustomRoleScope = "/providers/Microsoft.Authorization/roleDefinitions/b24988ac-6180-42a0-ab88-20f7382dd24c";
+        private const string ContributorRoleScope = "/providers/Microsoft.Authorization/roleDefinitions/b24988ac-6180-42a0-ab88-20f7382dd24c";
         /// <summary>
         /// The $RESOURCEGROUPSTATEMENT$ placeholder sits right after the type filter so an optional
         /// "and resourceGroup =~ '...'" clause can be spliced in. Only Linux VMs are kept, and only
@@ -96,15 +96,15 @@ namespace SSHCertificatesClientSide.Services
                 var resultApi = await SendGetToARM(path);
                 if (resultApi.Success)
                 {
-                    ARMSubscriptionResultModel armRBACResult;
-                    armRBACResult = JsonConvert.DeserializeObject<ARMSubscriptionResultModel>(resultApi.Message);
-                    subscriptions.AddRange(armRBACResult.Value);
+                    ARMSubscriptionResultModel armSubscriptionResult;
+                    armSubscriptionResult = JsonConvert.DeserializeObject<ARMSubscriptionResultModel>(resultApi.Message);
+                    subscriptions.AddRange(armSubscriptionResult.Value);
                     //get next
-                    while (!string.IsNullOrWhiteSpace(armRBACResult.NextLink))
+                    while (!string.IsNullOrWhiteSpace(armSubscriptionResult.NextLink))
                     {
-                        resultApi = await SendGetToARM(armRBACResult.NextLink);
-                        armRBACResult = JsonConvert.DeserializeObject<ARMSubscriptionResultModel>(resultApi.Message);
-                        subscriptions.AddRange(armRBACResult.Value);
+                        resultApi = await SendGetToARM(armSubscriptionResult.NextLink);
+                        armSubscriptionResult = JsonConvert.DeserializeObject<ARMSubscriptionResultModel>(resultApi.Message);
+                        subscriptions.AddRange(armSubscriptionResult.Value);
                     }
 
                 }
@@ -128,15 +128,15 @@ namespace SSHCertificatesClientSide.Services
                 var resultApi = await SendGetToARM(path);
                 if (resultApi.Success)
                 {
-                    ARMAKVResultModel armRBACResult;
-                    armRBACResult = JsonConvert.DeserializeObject<ARMAKVResultModel>(resultApi.Message);
-                    akvs.AddRange(armRBACResult.Value);
+                    ARMAKVResultModel armAKVResult;
+                    armAKVResult = JsonConvert.DeserializeObject<ARMAKVResultModel>(resultApi.Message);
+                    akvs.AddRange(armAKVResult.Value);
                     //get next
-                    while (!string.IsNullOrWhiteSpace(armRBACResult.NextLink))
+                    while (!string.IsNullOrWhiteSpace(armAKVResult.NextLink))
                     {
-                        resultApi = await SendGetToARM(armRBACResult.NextLink);
-                        armRBACResult = JsonConvert.DeserializeObject<ARMAKVResultModel>(resultApi.Message);
-                        akvs.AddRange(armRBACResult.Value);
+                        resultApi = await SendGetToARM(armAKVResult.NextLink);
+                        armAKVResult = JsonConvert.DeserializeObject<ARMAKVResultModel>(resultApi.Message);
+                        akvs.AddRange(armAKVResult.Value);
                     }
 
                 }
@@ -161,15 +161,15 @@ namespace SSHCertificatesClientSide.Services
                 var resultApi = await SendGetToARM(path);
                 if (resultApi.Success)
                 {
-                    ARMIoTHubResultModel armRBACResult;
-                    armRBACResult = JsonConvert.DeserializeObject<ARMIoTHubResultModel>(resultApi.Message);
-                    iotHubs.AddRange(armRBACResult.Value);
+                    ARMIoTHubResultModel armIoTHubResult;
+                    armIoTHubResult = JsonConvert.DeserializeObject<ARMIoTHubResultModel>(resultApi.Message);
+                    iotHubs.AddRange(armIoTHubResult.Value);
                     //get next
-                    while (!string.IsNullOrWhiteSpace(armRBACResult.NextLink))
+                    while (!string.IsNullOrWhiteSpace(armIoTHubResult.NextLink))
                     {
-                        resultApi = await SendGetToARM(armRBACResult.NextLink);
-                        armRBACResult = JsonConvert.DeserializeObject<ARMIoTHubResultModel>(resultApi.Message);
-                        iotHubs.AddRange(armRBACResult.Value);
+                        resultApi = await SendGetToARM(armIoTHubResult.NextLink);
+                        armIoTHubResult = JsonConvert.DeserializeObject<ARMIoTHubResultModel>(resultApi.Message);
+                        iotHubs.AddRange(armIoTHubResult.Value);
                     }
 
                 }
@@ -186,22 +186,22 @@ namespace SSHCertificatesClientSide.Services
 
         public async Task<List<DPSResultChild>> GetSubDPSAsync(string subID)
         {
-            List<DPSResultChild> iotHubs = new List<DPSResultChild>();
+            List<DPSResultChild> provisioningServices = new List<DPSResultChild>();
             try
             {
                 var path = _armEndpoint + "/subscriptions/" + subID + "/resources?$filter=resourceType eq 'Microsoft.Devices/ProvisioningServices'&api-version=2021-04-01";
                 var resultApi = await SendGetToARM(path);
                 if (resultApi.Success)
                 {
-                    ARMDeviceProvisioningResultModel armRBACResult;
-                    armRBACResult = JsonConvert.DeserializeObject<ARMDeviceProvisioningResultModel>(resultApi.Message);
-                    iotHubs.AddRange(armRBACResult.Value);
+                    ARMDeviceProvisioningResultModel armDPSResult;
+                    armDPSResult = JsonConvert.DeserializeObject<ARMDeviceProvisioningResultModel>(resultApi.Message);
+                    provisioningServices.AddRange(armDPSResult.Value);
                     //get next
-                    while (!string.IsNullOrWhiteSpace(armRBACResult.NextLink))
+                    while (!string.IsNullOrWhiteSpace(armDPSResult.NextLink))
                     {
-                        resultApi = await SendGetToARM(armRBACResult.NextLink);
-                        armRBACResult = JsonConvert.DeserializeObject<ARMDeviceProvisioningResultModel>(resultApi.Message);
-                        iotHubs.AddRange(armRBACResult.Value);
+                        resultApi = await SendGetToARM(armDPSResult.NextLink);
+                        armDPSResult = JsonConvert.DeserializeObject<ARMDeviceProvisioningResultModel>(resultApi.Message);
+                        provisioningServices.AddRange(armDPSResult.Value);
                     }
 
                 }
@@ -213,7 +213,7 @@ namespace SSHCertificatesClientSide.Services
                     _logger.LogError(ex, "Error getting DPS list");
                 }
             }
-            return iotHubs;
+            return provisioningServices;
         }
 
         /// <summary>
@@ -237,9 +237,9 @@ namespace SSHCertificatesClientSide.Services
                 listOfUserOwnedScopes.Add(GetScopesUserOwnsInsideSubAsync(sub, userID));
             }
             var result = await Task.WhenAll(listOfUserOwnedScopes);
-            foreach (var resultLitsItem in result)
+            foreach (var scopesInSub in result)
             {
-                scopesOwned.AddRange(resultLitsItem);
+                scopesOwned.AddRange(scopesInSub);
             }
             return scopesOwned;
         }
@@ -252,19 +252,18 @@ namespace SSHCertificatesClientSide.Services
             {
                 throw new ArgumentNullException("scope");
             }
-            var httpResponseTsk = SendGetToARM(_armEndpoint + scope + "/providers/Microsoft.Authorization/roleDefinitions/?api-version=2015-07-01");
-            return await httpResponseTsk;
+            return await SendGetToARM(_armEndpoint + scope + "/providers/Microsoft.Authorization/roleDefinitions/?api-version=2015-07-01");
         }
 
         private async Task<IEnumerable<ScopeInfoModel>> GetScopesUserOwnsInsideSubAsync(SubscriptionValue sub, string userID)
         {
-            List<ARMACLs> UserScopes;
+            List<ARMACLs> userScopes;
             try
             {
                 // A failed ACL lookup for one subscription is logged and treated as having no
                 // assignments. This keeps one subscription from failing the Task.WhenAll over all
                 // of them.
-                UserScopes = await GetUserScopeACLs(sub.Id, userID);
+                userScopes = await GetUserScopeACLs(sub.Id, userID);
             }
             catch (Exception ex)
             {
@@ -273,16 +272,16 @@ namespace SSHCertificatesClientSide.Services
                     _logger.LogError(ex, "Error getting scopes");
 
                 }
-                UserScopes = new List<ARMACLs>();
+                userScopes = new List<ARMACLs>();
             }
             List<ScopeInfoModel> scopesOwned = new List<ScopeInfoModel>();
 
-            if (UserScopes.Count == 0)
+            if (userScopes.Count == 0)
             {
                 Console.WriteLine("User does not have any scopes in this subscription " + sub.Id);
             }
 
-            foreach (var scopePair in UserScopes)
+            foreach (var scopePair in userScopes)
             {
                 //Actively we can onlu work in RG, Sub levels since for this RG/VM we need to know their sub and RG levels to get the Role.
                 //A scope is applicable if it is a sub (3) or RG  (5) level scope
@@ -291,17 +290,17 @@ namespace SSHCertificatesClientSide.Services
                 {
                     //A subscriptions, now look to see what role we play
                     if (scopePair.Properties.RoleDefinitionId.Contains(OwnerRoleScope, StringComparison.InvariantCultureIgnoreCase) ||
-                        scopePair.Properties.RoleDefinitionId.Contains(CustomRoleScope, StringComparison.InvariantCultureIgnoreCase))
+                        scopePair.Properties.RoleDefinitionId.Contains(ContributorRoleScope, StringComparison.InvariantCultureIgnoreCase))
                     {
                         scopesOwned.Add(new ScopeInfoModel(sub));
                         // Owning the subscription grants every resource group in it.
-                        // GetallRGsInSub can throw, and that exception is not caught here, so it
+                        // GetAllRGsInSub can throw, and that exception is not caught here, so it
                         // reaches the caller's Task.WhenAll.
-                        scopesOwned.AddRange(await GetallRGsInSub(sub));
+                        scopesOwned.AddRange(await GetAllRGsInSub(sub));
                     }
                     else
                     {
-                        Console.WriteLine($"Sub ID ${sub.Id} does not have the right permissions, current role is {scopePair.Properties.RoleDefinitionId} accepted roles are {OwnerRoleScope} and {CustomRoleScope}");
+                        Console.WriteLine($"Sub ID ${sub.Id} does not have the right permissions, current role is {scopePair.Properties.RoleDefinitionId} accepted roles are {OwnerRoleScope} and {ContributorRoleScope}");
                     }
 
 
@@ -313,7 +312,7 @@ namespace SSHCertificatesClientSide.Services
                 {
                     //A RG, now look to see what role we play
                     if (scopePair.Properties.RoleDefinitionId.Contains(OwnerRoleScope, StringComparison.InvariantCultureIgnoreCase) ||
-                        scopePair.Properties.RoleDefinitionId.Contains(CustomRoleScope, StringComparison.InvariantCultureIgnoreCase))
+                        scopePair.Properties.RoleDefinitionId.Contains(ContributorRoleScope, StringComparison.InvariantCultureIgnoreCase))
                     {
                         scopesOwned.Add(new ScopeInfoModel(scopePair.Properties.Scope));
                     }
@@ -331,7 +330,7 @@ namespace SSHCertificatesClientSide.Services
         /// <summary>
         /// Gets all the RGs in a subscirption if the user has access, may throw an exception if the user doesn't have sub level or RG level permissions but has resource level permissions 
         /// </summary>
-        private async Task<List<ScopeInfoModel>> GetallRGsInSub(SubscriptionValue sub)
+        private async Task<List<ScopeInfoModel>> GetAllRGsInSub(SubscriptionValue sub)
         {
             List<ScopeInfoModel> scopesOwned = new List<ScopeInfoModel>();
             var rgs = await GetSubRGs(sub.Id);
@@ -351,7 +350,7 @@ namespace SSHCertificatesClientSide.Services
             // that error is not swallowed. Exceptions raised while sending or parsing are only
             // logged.
             ARMError armError = null;
-            ARMSubscriptionResultModel armRBACResult = new ARMSubscriptionResultModel();
+            ARMSubscriptionResultModel armRGResult = new ARMSubscriptionResultModel();
 
             try
             {
@@ -361,7 +360,7 @@ namespace SSHCertificatesClientSide.Services
                 if (resultApi.Success)
                 {
 
-                    armRBACResult = JsonConvert.DeserializeObject<ARMSubscriptionResultModel>(resultApi.Message);
+                    armRGResult = JsonConvert.DeserializeObject<ARMSubscriptionResultModel>(resultApi.Message);
 
                     
                 }
@@ -383,7 +382,7 @@ namespace SSHCertificatesClientSide.Services
             }
             else
             {
-                return armRBACResult.Value;
+                return armRGResult.Value;
             }
         }
 
@@ -440,9 +439,9 @@ namespace SSHCertificatesClientSide.Services
 
             // The VM and HDInsight queries run concurrently. Task.WhenAll keeps their order in the
             // returned array: VM results first, then HDInsight.
-            var requestPaths = BuildGraphResponse(subId, resourceGroup);
+            var graphRequests = BuildGraphRequests(subId, resourceGroup);
             List<Task<APIResultModel>> requests = new List<Task<APIResultModel>>();
-            foreach (var request in requestPaths)
+            foreach (var request in graphRequests)
             {
                 requests.Add(SendPostToARM(_armEndpoint + "/providers/Microsoft.ResourceGraph/resources?api-version=2019-04-01", JsonConvert.SerializeObject(request)));
             }
@@ -458,23 +457,22 @@ namespace SSHCertificatesClientSide.Services
             // Returns the raw APIResultModel; the caller parses the policy list and checks
             // Success.
             string path = _armEndpoint + "/subscriptions/" + subId + "/providers/Microsoft.Security/jitNetworkAccessPolicies?api-version=2020-01-01";
-            var httpResponseTsk = SendGetToARM(path);
-            return await httpResponseTsk;
+            return await SendGetToARM(path);
         }
 
-        public async Task<APIResultModel> SendAzureJIT(string jitPolicy, JITRequestModel jITRequest)
+        public async Task<APIResultModel> SendAzureJIT(string jitPolicy, JITRequestModel jitRequest)
         {
             if (string.IsNullOrEmpty(jitPolicy))
             {
                 throw new ArgumentException("JIT policyID cannot be null");
             }
-            if (jITRequest == null)
+            if (jitRequest == null)
             {
                 throw new ArgumentException("JIT request cannot be null");
             }
             // jitPolicy is the policy's full resource id, starting with "/", and "/initiate" is
             // appended to it.
-            return await SendPostToARM(_armEndpoint + jitPolicy + "/initiate?api-version=2020-01-01", JsonConvert.SerializeObject(jITRequest));
+            return await SendPostToARM(_armEndpoint + jitPolicy + "/initiate?api-version=2020-01-01", JsonConvert.SerializeObject(jitRequest));
         }
 
         private async Task<APIResultModel> SendGetToARM(string url)
@@ -508,7 +506,7 @@ namespace SSHCertificatesClientSide.Services
             return apiResult;
         }
 
-        List<AzureResourceGraphClientRequestModel> BuildGraphResponse(string subId, string resourceGroup)
+        List<AzureResourceGraphClientRequestModel> BuildGraphRequests(string subId, string resourceGroup)
         {
             return new List<AzureResourceGraphClientRequestModel>
             {
