@@ -50,11 +50,11 @@ namespace LocalClientSharedServices.Models
         [JsonIgnore]
         public ADTokenModel TokenModel {
             get {
-                // An access token with no dot makes textModel[1] throw.
-                var textModel = AccessToken.Split(".");
+                // An access token with no dot makes tokenParts[1] throw.
+                var tokenParts = AccessToken.Split(".");
                 // Turns base64url into standard base64. A 22-character segment gives 22 % 4 = 2,
                 // so "==" is appended.
-                string paddedToken = textModel[1].Replace('-', '+').Replace('_', '/');
+                string paddedToken = tokenParts[1].Replace('-', '+').Replace('_', '/');
                 var padding = paddedToken.Length % 4;
                 if (padding != 0) {
                     paddedToken += new string('=', 4 - padding);
@@ -75,7 +75,7 @@ namespace LocalClientSharedServices.Models
                 if (!string.IsNullOrWhiteSpace(TokenModel.name)) {
                     return TokenModel.name;
                 } else if (!string.IsNullOrWhiteSpace(TokenModel.given_name) && !string.IsNullOrWhiteSpace(TokenModel.family_name)) {
-                    return TokenModel.given_name + " " + TokenModel.family_name; ;
+                    return TokenModel.given_name + " " + TokenModel.family_name;
                 }
 
                 return null;

@@ -1,5 +1,6 @@
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
+using LocalClientSharedServices.Models;
 
 namespace LocalClientSharedServices.Services;
 
@@ -15,7 +16,7 @@ public static class FileService
         var filePath = "";
         // "W" and "M" are compared exactly, and any other value falls through to the generic
         // branch.
-        if (OSService.GetOSName().Equals("W"))
+        if (OSService.GetOSName().Equals(LocalAppConstants.WINDOWS))
         {
             if (fileName.Contains("\\"))
             {
@@ -28,7 +29,7 @@ public static class FileService
                 filePath += "\\" + fileName;
             }
         }
-        else if (OSService.GetOSName().Equals("M"))
+        else if (OSService.GetOSName().Equals(LocalAppConstants.MAC))
         {
             if (fileName.Contains("/"))
             {

@@ -12,10 +12,10 @@ namespace LocalClientSharedServices.Services;
 /// Older HTTP helper that reports errors through APIResultModel instead of Result, and never
 /// throws.
 /// </summary>
-public class HttpService(ILogger<HttpService> logger, IHttpClientFactory httpClient) : IHttpService
+public class HttpService(ILogger<HttpService> logger, IHttpClientFactory httpClientFactory) : IHttpService
 {
     private readonly ILogger _logger = logger;
-    private readonly IHttpClientFactory _httpClientFactory = httpClient;
+    private readonly IHttpClientFactory _httpClientFactory = httpClientFactory;
     /// <summary>
     /// There are three retries, waiting 2, 4 and 8 seconds, so one call can take four attempts and
     /// about 14 seconds of waiting in total.
@@ -80,8 +80,7 @@ public class HttpService(ILogger<HttpService> logger, IHttpClientFactory httpCli
         // Disposing a factory-created client does not dispose the pooled handler.
         using var client = _httpClientFactory.CreateClient();
 
-        var response = await client.SendAsync(requestMessage);
-        return response;
+        return await client.SendAsync(requestMessage);
     }
 
     private static readonly HttpStatusCode[] httpStatusCodesWorthRetrying =

@@ -10,10 +10,10 @@ using System.Text.Json;
 
 namespace LocalClientSharedServices.Services;
 
-public class HttpServiceV2(ILogger<HttpServiceV2> logger, IHttpClientFactory httpClient) : IHttpServiceV2
+public class HttpServiceV2(ILogger<HttpServiceV2> logger, IHttpClientFactory httpClientFactory) : IHttpServiceV2
 {
     private readonly ILogger _logger = logger;
-    private readonly IHttpClientFactory _httpClientFactory = httpClient;
+    private readonly IHttpClientFactory _httpClientFactory = httpClientFactory;
     /// <summary>
     /// Attempts k = 1, 2 and 3 wait 2^k seconds, which is 2, 4 and 8 seconds, the same schedule as
     /// HttpService.
@@ -93,8 +93,8 @@ public class HttpServiceV2(ILogger<HttpServiceV2> logger, IHttpClientFactory htt
     /// </returns>
     private static bool IsAuthenticationError(
         HttpResponseMessage response) =>
-        (int)response.StatusCode == 401 ||
-        (int)response.StatusCode == 403;
+        response.StatusCode == HttpStatusCode.Unauthorized ||
+        response.StatusCode == HttpStatusCode.Forbidden;
 
     /// <summary>
     /// Safely deserializes JSON content into the specified type, handling null or failed deserialization scenarios.
@@ -176,8 +176,7 @@ public class HttpServiceV2(ILogger<HttpServiceV2> logger, IHttpClientFactory htt
 
         // A non-success status does not throw; it is returned so that the retry policy can inspect
         // it.
-        var response = await client.SendAsync(requestMessage, cancellationToken);
-        return response;
+        return await client.SendAsync(requestMessage, cancellationToken);
     }
 
     /// <summary>

@@ -50,8 +50,7 @@ public class PersistentStorageService : IPersistentStorageService
                 // existing empty file, which gives "".
                 return (string?)null;
             }
-            string data = await File.ReadAllTextAsync(filePath, cancellationToken);
-            return data;
+            return await File.ReadAllTextAsync(filePath, cancellationToken);
         }
         catch (Exception ex)
         {
