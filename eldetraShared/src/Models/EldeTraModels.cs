@@ -143,15 +143,15 @@ namespace eldetra.Shared.Models
         /// Copies all seven properties; a property added to this class has to be added here too or
         /// copies will lose it.
         /// </summary>
-        public DBACMEAgentModel(DBACMEAgentModel caInfo)
+        public DBACMEAgentModel(DBACMEAgentModel agent)
         {
-            TenantID = caInfo.TenantID;
-            CAID = caInfo.CAID;
-            SUBID = caInfo.SUBID;
-            CertSubjectName = caInfo.CertSubjectName;
-            Name = caInfo.Name;
-            URL = caInfo.URL;
-            TestHealth = caInfo.TestHealth;
+            TenantID = agent.TenantID;
+            CAID = agent.CAID;
+            SUBID = agent.SUBID;
+            CertSubjectName = agent.CertSubjectName;
+            Name = agent.Name;
+            URL = agent.URL;
+            TestHealth = agent.TestHealth;
         }
 
         [JsonPropertyName("TenantID")]
