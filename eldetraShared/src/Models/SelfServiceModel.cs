@@ -166,11 +166,11 @@ public class SelfServiceGuestModel
     /// <summary>
     /// The guest profile shares the parent profile's CA, template and profile ID.
     /// </summary>
-    public SelfServiceGuestModel(DBSelfServiceScep templateDetails)
+    public SelfServiceGuestModel(DBSelfServiceScep selfServiceScep)
     {
-        GuestProfile.CaID = templateDetails.CaID;
-        GuestProfile.TemplateID = templateDetails.TemplateID;
-        GuestProfile.ProfileID = templateDetails.ProfileID;
+        GuestProfile.CaID = selfServiceScep.CaID;
+        GuestProfile.TemplateID = selfServiceScep.TemplateID;
+        GuestProfile.ProfileID = selfServiceScep.ProfileID;
     }
 }
 
