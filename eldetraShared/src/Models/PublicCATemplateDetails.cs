@@ -44,17 +44,17 @@ namespace eldetra.Shared.Models
             // A null ACL list leaves both approver and requester lists empty.
             if (templateAcls != null)
             {
-                foreach (var i in templateAcls)
+                foreach (var acl in templateAcls)
                 {
                     // Only exact, case-sensitive "Approver" and "Requester" values are used; any
                     // other ACL type is skipped. A null ACLTYPE would throw here.
-                    if (i.ACLTYPE.Equals("Approver"))
+                    if (acl.ACLTYPE.Equals("Approver"))
                     {
-                        Approvers.Add(new SSHManWeb.Shared.Models.AADObjectModel(i.ObjectId, i.FriendlyName, i.ObjectType));
+                        Approvers.Add(new SSHManWeb.Shared.Models.AADObjectModel(acl.ObjectId, acl.FriendlyName, acl.ObjectType));
                     }
-                    else if (i.ACLTYPE.Equals("Requester"))
+                    else if (acl.ACLTYPE.Equals("Requester"))
                     {
-                        ApprovedAADRequesters.Add(new SSHManWeb.Shared.Models.AADObjectModel(i.ObjectId, i.FriendlyName, i.ObjectType));
+                        ApprovedAADRequesters.Add(new SSHManWeb.Shared.Models.AADObjectModel(acl.ObjectId, acl.FriendlyName, acl.ObjectType));
                     }
                 }
             }
