@@ -36,7 +36,7 @@ namespace eldetra.Shared.Models
         public static List<EKUModel> GetDbEKUs(DBCATemplates template)
         {
             //Set EKU
-            var EKUs = new List<EKUModel>();
+            var ekus = new List<EKUModel>();
             var templateEKUs = new List<string>();
 
             if (!string.IsNullOrEmpty(template.EKUs))
@@ -47,7 +47,7 @@ namespace eldetra.Shared.Models
             }
             if (templateEKUs.Count > 0)
             {
-                EKUs.AddRange(ELDETRAConstants.AVAILABLEEKUS.Where(x => templateEKUs.Contains(x.Oid)));
+                ekus.AddRange(ELDETRAConstants.AVAILABLEEKUS.Where(x => templateEKUs.Contains(x.Oid)));
             }
             if (!string.IsNullOrWhiteSpace(template.ExtraEKUs))
             {
@@ -55,23 +55,23 @@ namespace eldetra.Shared.Models
                 var customEKUs = System.Text.Json.JsonSerializer.Deserialize<List<EKUModel>>(template.ExtraEKUs);
                 if (customEKUs?.Count > 0)
                 {
-                    EKUs.AddRange(customEKUs);
+                    ekus.AddRange(customEKUs);
                 }
             }
             // The Count check is needed because TrueForAll returns true on an empty list. A
             // template holding only the Any EKU expands to every available EKU.
-            if (EKUs.Count > 0 && EKUs.TrueForAll(static x => x.Oid.Equals(ELDETRAConstants.AnyEKU.Oid)))
+            if (ekus.Count > 0 && ekus.TrueForAll(static x => x.Oid.Equals(ELDETRAConstants.AnyEKU.Oid)))
             {
-                EKUs = [.. ELDETRAConstants.AVAILABLEEKUS];
+                ekus = [.. ELDETRAConstants.AVAILABLEEKUS];
             }
-            else if (EKUs.Count == 0)
+            else if (ekus.Count == 0)
             {
                 // Assign the default EKUs (all except Any and KDC).
-                EKUs = [.. ELDETRAConstants.AVAILABLEEKUS.Where(static i => !(i.Oid.Equals(ELDETRAConstants.AnyEKU.Oid) || i.Oid.Equals(ELDETRAConstants.KDCAuthForDCsEKU.Oid)))];
+                ekus = [.. ELDETRAConstants.AVAILABLEEKUS.Where(static i => !(i.Oid.Equals(ELDETRAConstants.AnyEKU.Oid) || i.Oid.Equals(ELDETRAConstants.KDCAuthForDCsEKU.Oid)))];
             }
             // DistinctBy keeps the first entry per OID, so known EKUs win over custom ones with
             // the same OID.
-            return [.. EKUs.DistinctBy(static x => x.Oid)];
+            return [.. ekus.DistinctBy(static x => x.Oid)];
         }
     }
 
